@@ -148,30 +148,25 @@ namespace OperClass
         }
 
         /// <summary>
-        /// When a document already exists, the file is loaded into it without the existence check,
-        /// and filenamexpath is not updated. A missing or malformed file then throws to the caller,
-        /// because this method has no catch.
+        /// Every import records filenamexpath and checks that the file exists; a document is
+        /// created first only after Destructor(). A malformed file throws to the caller, because
+        /// this method has no catch.
         /// </summary>
         public bool ImportXml(string FileName)
         {
+            filenamexpath = FileName;
+            if (File.Exists(FileName) == false)
+            {
+                strErrMessage = "文件不存在";
+                return false;
+            }
             if (tempxmldoc == null)
             {
-                filenamexpath = FileName;
-                if (File.Exists(FileName) == false)
-                {
-                    strErrMessage = "文件不存在";
-                    return false;
-                }
                 tempxmldoc = new XmlDocument();
-                // The document is replaced, so any unsaved edits to the previous one are lost.
-                tempxmldoc.Load(FileName);
-                return true;
             }
-            else
-            {
-                tempxmldoc.Load(FileName);
-                return true;
-            }
+            // The document is replaced, so any unsaved edits to the previous one are lost.
+            tempxmldoc.Load(FileName);
+            return true;
         }
 
         #endregion
@@ -232,7 +227,7 @@ namespace OperClass
 
         public string getXmlNodeText(string ParentNodeXPath, string NodeName, string NodeAttributeName)
         {
-            if (tempxmldoc.SelectSingleNode(ParentNodeXPath + "/" + NodeName) == null)
+            if (tempxmldoc.SelectSingleNode(NodeName == "" ? ParentNodeXPath : ParentNodeXPath + "/" + NodeName) == null)
             {
                 strErrMessage = "该节点不存在，取值错误！";
                 return "<error>";
@@ -252,9 +247,8 @@ namespace OperClass
                     }
                 }
                 XmlNode xmlnode = tempxmldoc.SelectSingleNode(ParentNodeXPath);
-                // With an empty NodeName the attribute is read from the parent itself. The guard
-                // above checks "Parent/", which is not a valid XPath, so this branch only runs if
-                // that check does not throw before the try.
+                // With an empty NodeName the attribute is read from the parent itself, whose
+                // existence the guard above checks.
                 if (NodeName == "" && xmlnode != null && xmlnode is XmlElement)
                 {
                     XmlElement xmlele = (XmlElement)xmlnode;
@@ -561,9 +555,8 @@ namespace OperClass
         #region 修改XML文件--节点属性
 
         /// <summary>
-        /// A missing node is created through insertXmlNode in SingleNode_OutErr mode. The result of
-        /// that insert is ignored, so this method returns true even when the insert failed and only
-        /// errMessage records the failure.
+        /// A missing node is created through insertXmlNode in SingleNode_OutErr mode, and the
+        /// result of that insert is returned.
         /// </summary>
         public bool updateXmlNode(string nodeXPath, string nodeValue)
         {
@@ -573,7 +566,7 @@ namespace OperClass
                 if (xmlnode == null)
                 {
                     //节点不存在则插入节点
-                    insertXmlNode(nodeXPath, nodeValue, InsertModeType.SingleNode_OutErr);
+                    return insertXmlNode(nodeXPath, nodeValue, InsertModeType.SingleNode_OutErr);
                 }
                 else
                 {
@@ -592,7 +585,7 @@ namespace OperClass
         /// <summary>
         /// Only the first child named NodeName under the first match of ParentNodeXPath is changed.
         /// If ParentNodeXPath matches nothing, ChildNodes is read on null and the catch returns
-        /// false.
+        /// false. A missing child is inserted, and the result of that insert is returned.
         /// </summary>
         public bool updateXmlNode(string ParentNodeXPath, string NodeName, string NodeAttribute, string AttributeValue, string NodeValue )
         {
@@ -622,7 +615,7 @@ namespace OperClass
                 }
                 //节点不存在则插入节点
                 if (!nodeFlag)
-                    insertXmlNode(ParentNodeXPath, NodeName, NodeAttribute, AttributeValue, NodeValue, InsertModeType.SingleNode_OutErr);
+                    return insertXmlNode(ParentNodeXPath, NodeName, NodeAttribute, AttributeValue, NodeValue, InsertModeType.SingleNode_OutErr);
                 return true;
             }
             catch (Exception ex)
@@ -725,29 +718,9 @@ namespace OperClass
                     strErrMessage = "不存在此节点!请勿重复删除";
                     return false;
                 }
-                // The node is found by full XPath, but it is then removed by matching the last
-                // path segment against the names of its parent's children. A segment that carries
-                // a predicate, such as "b[2]", never equals an element name, so nothing is removed
-                // and the method still returns true.
-                XmlNode parentNode = tempxmldoc.SelectSingleNode(nodeXPath).ParentNode;
-                string nodeName = "";
-                string[] xpath = nodeXPath.Split('/');
-                int len = xpath.Length;
-                // For "/a/b" the segments are ["", "a", "b"], so the name used is "b".
-                nodeName = xpath[len-1];
-                XmlNodeList nodexmllist = parentNode.ChildNodes;
-                for (int i = 0; i < nodexmllist.Count; i++)
-                {
-                    if (nodexmllist.Item(i) is XmlElement)
-                    {
-                        XmlElement nodeele = (XmlElement)nodexmllist.Item(i);
-                        if (nodeele.Name == nodeName)
-                        {
-                            parentNode.RemoveChild(nodeele);
-                            break;
-                        }
-                    }
-                }
+                // The node that the XPath selects, predicates included, is removed from its parent.
+                XmlNode xmlnode = tempxmldoc.SelectSingleNode(nodeXPath);
+                xmlnode.ParentNode.RemoveChild(xmlnode);
                 return true;
             }
             catch (Exception ex)

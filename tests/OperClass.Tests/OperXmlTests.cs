@@ -165,4 +165,25 @@ public class OperXmlTests : IDisposable
         Assert.NotSame(old, xml.pubXmlDoc);
         Assert.Equal("ann", xml.getXmlNodeText("/cfg/users/user"));
     }
+
+    [Fact]
+    public void ErrorPathsGiveTheirResults()
+    {
+        string file = Path.Combine(dir, "in.xml");
+        File.WriteAllText(file, cfg);
+        OperXml xml = new OperXml();
+        Assert.False(xml.ImportXml(Path.Combine(dir, "missing.xml")));
+        Assert.Equal("文件不存在", xml.errMessage);
+        Assert.True(xml.ImportXml(file));
+        Assert.Equal(file, xml.pvFileNameXPath);
+
+        Assert.Equal("2", xml.getXmlNodeText("/cfg/users/user[2]", "", "id"));
+
+        Assert.True(xml.deleteXmlNode("/cfg/db/host[2]"));
+        Assert.True(xml.deleteXmlNode("/cfg/users/user[@id='2']"));
+        Assert.Equal("<cfg ver=\"2\"><db><host>a</host></db><users><user id=\"1\">ann</user></users></cfg>", xml.XmlToString());
+
+        Assert.False(xml.updateXmlNode("/zzz/port", "5432"));
+        Assert.False(xml.updateXmlNode("/cfg", "bad name", "", "", "x"));
+    }
 }
