@@ -176,8 +176,9 @@ namespace OperClass
         public string getXmlNodeText(string ParentNodeXPath, string NodeName)
         {
             // The existence check is a single XPath, ParentNodeXPath + "/" + NodeName. The loop
-            // below then returns the first direct child whose name matches. "<error>" marks a
-            // missing node, while "" means a node that was found but is empty, or a failure.
+            // below then returns the first direct child whose name matches under the parent of the
+            // node found. "<error>" marks a missing node, while "" means a node that was found but
+            // is empty, or a failure.
             if (tempxmldoc.SelectSingleNode(ParentNodeXPath + "/" + NodeName) == null)
             {
                 strErrMessage = "该节点不存在，取值错误！";
@@ -185,7 +186,7 @@ namespace OperClass
             }
             try
             {
-                XmlNodeList nodexmllist = tempxmldoc.SelectSingleNode(ParentNodeXPath).ChildNodes;
+                XmlNodeList nodexmllist = tempxmldoc.SelectSingleNode(ParentNodeXPath + "/" + NodeName).ParentNode.ChildNodes;
                 foreach (XmlNode xmlnode in nodexmllist)
                 {
                     if (xmlnode is XmlElement)
@@ -246,7 +247,7 @@ namespace OperClass
                         return ((XmlElement)root).GetAttribute(NodeAttributeName);
                     }
                 }
-                XmlNode xmlnode = tempxmldoc.SelectSingleNode(ParentNodeXPath);
+                XmlNode xmlnode = NodeName == "" ? tempxmldoc.SelectSingleNode(ParentNodeXPath) : tempxmldoc.SelectSingleNode(ParentNodeXPath + "/" + NodeName).ParentNode;
                 // With an empty NodeName the attribute is read from the parent itself, whose
                 // existence the guard above checks.
                 if (NodeName == "" && xmlnode != null && xmlnode is XmlElement)
@@ -459,12 +460,9 @@ namespace OperClass
 
                     case InsertModeType.SingleNode_Modification:
                         {
-                            XmlElement node = tempxmldoc.DocumentElement;
-                            // The search runs relative to DocumentElement while EnableDouble
-                            // searches the whole document, so the same path can match differently
-                            // between modes. An absolute path starting with '/' behaves the same
-                            // in both.
-                            XmlNodeList newnodelist = node.SelectNodes(ParentNodeXPath + "/" + NodeName);
+                            // The search runs from the document, as updateXmlNode and the insert
+                            // below do, so a path finds the same node in every mode.
+                            XmlNodeList newnodelist = tempxmldoc.SelectNodes(ParentNodeXPath + "/" + NodeName);
                             int newnum = newnodelist.Count;
                             if (newnum != 0)
                             {
@@ -484,8 +482,7 @@ namespace OperClass
 
                     case InsertModeType.SingleNode_OutErr:
                         {
-                            XmlElement node = tempxmldoc.DocumentElement;
-                            XmlNodeList newnodelist = node.SelectNodes(ParentNodeXPath + "/" + NodeName);
+                            XmlNodeList newnodelist = tempxmldoc.SelectNodes(ParentNodeXPath + "/" + NodeName);
                             int newnum = newnodelist.Count;
                             if (newnum != 0)
                             {
@@ -643,7 +640,7 @@ namespace OperClass
                     strErrMessage = "不存在此节点!请勿重复删除";
                     return false;
                 }
-                XmlNodeList nodexmllist = tempxmldoc.SelectSingleNode(ParentNodeXPath).ChildNodes;
+                XmlNodeList nodexmllist = tempxmldoc.SelectSingleNode(ParentNodeXPath + "/" + NodeName).ParentNode.ChildNodes;
                 foreach (XmlNode xmlnode in nodexmllist)
                 {
                     if (xmlnode is XmlElement)
@@ -684,7 +681,7 @@ namespace OperClass
                     strErrMessage = "不存在此节点!请勿重复删除";
                     return false;
                 }
-                XmlNode parentNode = tempxmldoc.SelectSingleNode(ParentNodeXPath);
+                XmlNode parentNode = tempxmldoc.SelectSingleNode(ParentNodeXPath + "/" + NodeName).ParentNode;
                 XmlNodeList childList = parentNode.ChildNodes;
                 // The loop stops right after RemoveChild, so the live ChildNodes list is never
                 // read again after it shrinks.

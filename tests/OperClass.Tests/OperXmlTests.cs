@@ -67,6 +67,8 @@ public class OperXmlTests : IDisposable
         Assert.Equal("ann", xml.getXmlNodeText("/cfg/users", "user"));
         Assert.Equal("1", xml.getXmlNodeText("/cfg/users", "user", "id"));
         Assert.Equal("2", xml.getXmlNodeText("", "cfg", "ver"));
+        Assert.Equal("ann", xml.getXmlNodeText("/cfg/*", "user"));
+        Assert.Equal("1", xml.getXmlNodeText("/cfg/*", "user", "id"));
         Assert.Equal("<error>", xml.getXmlNodeText("/cfg/port"));
         Assert.Equal("<error>", xml.getXmlNodeText("/cfg", "port"));
         Assert.Equal("<error>", xml.getXmlNodeText("/cfg", "port", "id"));
@@ -117,6 +119,11 @@ public class OperXmlTests : IDisposable
         Assert.Equal("不存在此节点!请勿重复删除", xml.errMessage);
         Assert.False(xml.deleteXmlNode("/cfg/db", "host"));
         Assert.False(xml.deleteXmlNode("/cfg/db", "host", "id"));
+
+        xml = load(cfg);
+        Assert.True(xml.deleteXmlNode("/cfg/*", "user"));
+        Assert.True(xml.deleteXmlNode("/cfg/*", "user", "id"));
+        Assert.Equal("<cfg ver=\"2\"><db><host>a</host><host>b</host></db><users><user>bob</user></users></cfg>", xml.XmlToString());
     }
 
     [Fact]
