@@ -106,7 +106,6 @@ namespace OperClass
                 //根节点插入Dom树 
                 xmldoc.AppendChild(rootEle);
                 xmldoc.Save(FileNameXPath);
-                xmldoc = null;
                 return true;
             }
             catch (Exception ex)
@@ -286,18 +285,15 @@ namespace OperClass
                 {
                     case InsertModeType.EnableDouble:
                         {
-                            string tmpxpath = nodeXPath;
                             // The parent path is nodeXPath with its last "/segment" removed; for
                             // "/a/b/c" that is "/a/b". A path with no '/' makes LastIndexOf return
                             // -1 and Remove throw, which the outer catch reports as an insert
                             // error.
-                            if (tempxmldoc.SelectSingleNode(tmpxpath.Remove(nodeXPath.LastIndexOf('/'))) != null)
+                            if (tempxmldoc.SelectSingleNode(nodeXPath.Remove(nodeXPath.LastIndexOf('/'))) != null)
                             {
                                 try
                                 {
-                                    string p = nodeXPath;
-                                    p = p.Remove(p.LastIndexOf('/'));
-                                    XmlNodeList nodelist = tempxmldoc.SelectNodes(p);
+                                    XmlNodeList nodelist = tempxmldoc.SelectNodes(nodeXPath.Remove(nodeXPath.LastIndexOf('/')));
                                     // When several elements match the parent path, the new element
                                     // goes under the last one in document order, so repeated calls
                                     // keep extending the final match.
@@ -356,23 +352,18 @@ namespace OperClass
                 // Shared tail for all three modes: it is reached only when the mode did not
                 // already return, that is, when the target (or, in EnableDouble, its parent) is
                 // absent.
-                string nodexpath = "";
-                string[] nodename = new string[20];
-                // Split replaces the 20-slot array, so there is no fixed depth limit. A leading
-                // '/' makes element 0 empty, which is why the loop starts at 1; "/a/b/c" gives
-                // ["", "a", "b", "c"], the loop visits "a" and "b", and "c" is the leaf.
-                nodename = nodeXPath.Split('/');
+                // A leading '/' makes element 0 empty, which is why the loop starts at 1; "/a/b/c"
+                // gives ["", "a", "b", "c"], the loop visits "a" and "b", and "c" is the leaf.
+                string[] nodename = nodeXPath.Split('/');
                 int nodenum = nodename.Length;
                 //获取要添加的节点名
-                nodexpath = nodename[nodenum-1];
+                string nodexpath = nodename[nodenum-1];
                 string path = "";
                 //把每一层的节点全部枚举出来，如果没有则添加
                 for (int i = 1; i < nodenum - 1; i++)
                 {
-                    XmlNode testnode;
                     path = path + "/" + nodename[i];
-                    testnode=null;
-                    testnode=tempxmldoc.SelectSingleNode(path);
+                    XmlNode testnode=tempxmldoc.SelectSingleNode(path);
                     if (testnode == null)
                     {
                         //扩展每一层的节点
@@ -496,8 +487,7 @@ namespace OperClass
                 //判断是否存在，不存在，则extend所有节点，拼成完整路径，存在则添加新节点
 
                 //先分解ParentNodePath,分别判断父节点是否存在，不存在则添加节点
-                string[] nodename = new string[20];
-                nodename = ParentNodeXPath.Split('/');
+                string[] nodename = ParentNodeXPath.Split('/');
                 int nodenum = nodename.Length;
                 string path = "";
                 // Unlike the path-only overload, every segment of ParentNodeXPath, including the
@@ -505,8 +495,7 @@ namespace OperClass
                 for (int i = 1; i < nodenum; i++)
                 {
                     path = path + "/" + nodename[i];
-                    XmlNode testnode = null;
-                    testnode = tempxmldoc.SelectSingleNode(path);
+                    XmlNode testnode = tempxmldoc.SelectSingleNode(path);
                     if (testnode == null)
                     {
                         //扩展每一层的节点
@@ -764,7 +753,6 @@ namespace OperClass
             {
                 try
                 {
-                    xml = "";
                     // Whitespace handling is set before reading OuterXml, so indentation from a
                     // loaded file appears in the output.
                     tempxmldoc.PreserveWhitespace = true;
@@ -849,7 +837,6 @@ namespace OperClass
                         // with DxmlDoc set to null.
                         xmldoc.AppendChild(newNode);
                         DxmlDoc = xmldoc;
-                        xmldoc = null;
                         return true;
                     }
                 }
