@@ -357,7 +357,7 @@ namespace OperClass
                 string[] nodename = nodeXPath.Split('/');
                 int nodenum = nodename.Length;
                 //获取要添加的节点名
-                string nodexpath = nodename[nodenum-1];
+                string newnodename = nodename[nodenum-1];
                 string path = "";
                 //把每一层的节点全部枚举出来，如果没有则添加
                 for (int i = 1; i < nodenum - 1; i++)
@@ -368,10 +368,10 @@ namespace OperClass
                     {
                         //扩展每一层的节点
                         XmlNode nodelast = tempxmldoc.SelectSingleNode(path.Remove(path.LastIndexOf('/')));
-                        XmlElement newxmlelment = tempxmldoc.CreateElement(nodename[i]);
+                        XmlElement newxmlelement = tempxmldoc.CreateElement(nodename[i]);
                         //非叶子节点，要设为空
-                        newxmlelment.InnerText = "";
-                        nodelast.AppendChild(newxmlelment);
+                        newxmlelement.InnerText = "";
+                        nodelast.AppendChild(newxmlelement);
                     }
                    
 
@@ -381,7 +381,7 @@ namespace OperClass
                 // path holds every segment except the leaf. For a one-segment path such as "/a" it
                 // stays "", and this lookup throws, which the outer catch reports.
                 node_new=tempxmldoc.SelectSingleNode(path);
-                XmlElement childelement = tempxmldoc.CreateElement(nodexpath);
+                XmlElement childelement = tempxmldoc.CreateElement(newnodename);
                 // Both branches leave the text empty when nodeValue is "", so the check only
                 // decides which value is assigned.
                 if (nodeValue != "")
@@ -500,10 +500,10 @@ namespace OperClass
                     {
                         //扩展每一层的节点
                         XmlNode node = tempxmldoc.SelectSingleNode(path.Remove(path.LastIndexOf('/')));
-                        XmlElement newxmlelment = tempxmldoc.CreateElement(nodename[i]);
+                        XmlElement newxmlelement = tempxmldoc.CreateElement(nodename[i]);
                         //非叶子节点，要赋空值
-                        newxmlelment.InnerText = "";
-                        node.AppendChild(newxmlelment);
+                        newxmlelement.InnerText = "";
+                        node.AppendChild(newxmlelement);
                     }
                 }
                 //通过路径，确定插入新节点的位置
